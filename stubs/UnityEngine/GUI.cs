@@ -1,0 +1,77 @@
+// Stand-in of the engine's immediate-mode GUI: run once a frame with that frame's mouse event;
+// what is drawn is recorded (absolute rects, y down) so that the host can print and click it.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+	public class GUIStyleState { public Color textColor; }
+	public class GUIStyle
+	{
+		public GUIStyleState normal = new GUIStyleState();
+		public int fontSize;
+		public FontStyle fontStyle;
+		public TextAnchor alignment;
+		public bool wordWrap;
+	}
+	public class GUISkin : Object { }
+
+	/// <summary>The frame's mouse event, in GUI coordinates (y down), local to the window being drawn.</summary>
+	public class Event
+	{
+		public static Event current;
+		public Vector2 mousePosition;
+		public int button;
+		public bool isMouse;
+	}
+
+	public static class GUI
+	{
+		public struct Drawn
+		{
+			public string kind, text;
+			public Rect rect;
+		}
+		public delegate void WindowFunction(int id);
+		/// <summary>What the last frame drew.</summary>
+		public static readonly List<Drawn> drawn = new List<Drawn>();
+		static Vector2 offset;
+		public static GUISkin skin { set { } }
+
+		internal static void BeginFrame()
+		{
+			drawn.Clear();
+			offset = Vector2.zero;
+			Vector3 m = Input.mousePosition;
+			Event.current = new Event { mousePosition = new Vector2(m.x, Screen.height - m.y), isMouse = Input.anyMouse };
+		}
+		static void Record(string kind, string text, Rect r)
+		{
+			drawn.Add(new Drawn { kind = kind, text = text ?? "", rect = new Rect(r.x + offset.x, r.y + offset.y, r.width, r.height) });
+		}
+		/// <summary>True when the frame's mouse click falls in the rect.</summary>
+		public static bool Button(Rect position, string text)
+		{
+			Record("button", text, position);
+			return Event.current.isMouse && position.Contains(Event.current.mousePosition);
+		}
+		public static void Label(Rect position, string text) { Record("label", text, position); }
+		public static void Label(Rect position, string text, GUIStyle style) { Record("label", text, position); }
+		public static void DrawTexture(Rect position, Texture image) { Record("texture", image ? image.name : "", position); }
+		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { DrawTexture(position, image); }
+		/// <summary>Runs func with coordinates inside the window, and returns the rect.</summary>
+		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
+		{
+			Record("window", text, clientRect);
+			Vector2 saved = offset;
+			offset = new Vector2(offset.x + clientRect.x, offset.y + clientRect.y);
+			Event.current.mousePosition = new Vector2(Event.current.mousePosition.x - clientRect.x, Event.current.mousePosition.y - clientRect.y);
+			func(id);
+			Event.current.mousePosition = new Vector2(Event.current.mousePosition.x + clientRect.x, Event.current.mousePosition.y + clientRect.y);
+			offset = saved;
+			return clientRect;
+		}
+	}
+}
