@@ -326,9 +326,10 @@ public class maingame : MonoBehaviour {
 						// buttons.
 						if (newGame == false && PlayerPrefs.GetInt ("score", 0) > 0) {
 							Global.state_game = 9;
+							// Loaded before the map is activated, as its OnEnable reads the progress.
+							loadGame ();
 							set_ActiveGame (6,7);
 							AudioSource.PlayClipAtPoint(Sound[1], transform.position);
-							loadGame ();
 						} else {
 							AudioSource.PlayClipAtPoint(Sound[2], transform.position);
 							newGame = false;

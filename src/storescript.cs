@@ -486,7 +486,7 @@ public class storescript : MonoBehaviour
 	void updatebackraund()
 	{
 		if (prefon == nextfon) return;
-		if (nextfon >= backroundcontol.Length || nextfon >= backroundcontol.Length) return;
+		if (nextfon >= backroundcontol.Length || prefon >= backroundcontol.Length) return;
 		
 		if (!backroundcontol[nextfon].activeSelf)
 		{

@@ -52,11 +52,18 @@ namespace UnityEngine
 			return null;
 		}
 		static bool Running(MonoBehaviour b) { return b.alive && b.gameObject.activeInHierarchy; }
+		/// <summary>As the engine does, an exception in a script is logged and the frame goes on.</summary>
+		internal static void Send(Action message)
+		{
+			if (message == null) return;
+			try { message(); }
+			catch (Exception e) { Debug.Log(e); }
+		}
 
 		internal static void SendEnable(GameObject go)
 		{
 			foreach (Component c in go.components.ToArray())
-				if (c is MonoBehaviour b && b.alive) { b.enabledOnce = true; b.onenable?.Invoke(); }
+				if (c is MonoBehaviour b && b.alive) { b.enabledOnce = true; Send(b.onenable); }
 			foreach (Transform child in go.transform.children.ToArray())
 				if (child.gameObject.activeSelf) SendEnable(child.gameObject);
 		}
@@ -67,21 +74,21 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			MonoBehaviour[] list = behaviours.ToArray();
 			foreach (MonoBehaviour b in list)
-				if (!b.enabledOnce && Running(b)) { b.enabledOnce = true; b.onenable?.Invoke(); }
+				if (!b.enabledOnce && Running(b)) { b.enabledOnce = true; Send(b.onenable); }
 			foreach (MonoBehaviour b in list)
-				if (!b.started && Running(b)) { b.started = true; b.start?.Invoke(); }
+				if (!b.started && Running(b)) { b.started = true; Send(b.start); }
 			foreach (MonoBehaviour b in list)
-				if (b.started && Running(b)) b.update?.Invoke();
+				if (b.started && Running(b)) Send(b.update);
 			foreach (Coroutine co in coroutines.ToArray())
 			{
 				if (!co.owner.alive) { coroutines.Remove(co); continue; }
 				if (!co.owner.gameObject.activeInHierarchy) continue;
 				if (co.waiting is WaitForSeconds && Time.time < co.until) continue;
-				Step(co);
+				Send(() => Step(co));
 			}
 			GUI.BeginFrame();
 			foreach (MonoBehaviour b in list)
-				if (b.started && Running(b)) b.ongui?.Invoke();
+				if (b.started && Running(b)) Send(b.ongui);
 			foreach (KeyValuePair<Object, float> d in destroys.ToArray())
 				if (d.Value <= Time.time) { destroys.Remove(d); DestroyNow(d.Key); }
 			Input.EndFrame();
@@ -114,7 +121,7 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
 			foreach (Component c in go.components)
 			{
-				if (c is MonoBehaviour b) { b.ondestroy?.Invoke(); behaviours.Remove(b); }
+				if (c is MonoBehaviour b) { Send(b.ondestroy); behaviours.Remove(b); }
 				if (c is Collider2D col) colliders.Remove(col);
 			}
 			go.transform.SetParentLocal(null);

@@ -11,7 +11,7 @@ namespace UnityEngine
 	/// <summary>Kept in a file in the user's config folder, so that it survives a restart.</summary>
 	public static class PlayerPrefs
 	{
-		public static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "ballchain", "playerprefs.txt");
+		public static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "ballchain", "playerprefs.txt");
 		static Dictionary<string, int> values;
 		static Dictionary<string, int> Values
 		{
