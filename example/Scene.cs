@@ -77,7 +77,8 @@ public static class Scene
 		maingame mg = cam.AddComponent<maingame>();
 		mg.speedNextMenu = 2;
 		mg.menu = new GameObject[8];
-		for (int i = 0; i < 8; i++) mg.menu[i] = Make("menu" + i, null, i == 1 || i == 2 ? 0 : i == 3 ? 80 : 20 * i, 0);
+		// The game field (menus 3 and 4) is at the origin, where the star background starts its stars.
+		for (int i = 0; i < 8; i++) mg.menu[i] = Make("menu" + i, null, i < 3 ? 80 : i < 5 ? 0 : 20 * i, 0);
 		mg.gZumaGame = mg.menu[4];
 		mg.musicobject = new GameObject[5];
 		for (int i = 0; i < 5; i++) mg.musicobject[i] = Prefab("music" + i);
@@ -117,7 +118,7 @@ public static class Scene
 		storescript store = BuildStore(mg.menu[5], mg.menu[4]);
 		BuildField(mg.menu[4], store);
 
-		GameObject sky = Make("stars", null, 80, 0, 10);
+		GameObject sky = Make("stars", null, 0, 0, 10);
 		sky.layer = LayerIgnoreRaycast;
 		sky.AddComponent<BoxCollider2D>().size = new Vector2(13.4f, 10);
 		starsky ss = sky.AddComponent<starsky>();
@@ -212,7 +213,7 @@ public static class Scene
 		b.tag = Colours[colour];
 		b.layer = LayerSphera;
 		b.transform.localScale = new Vector3(0.4f, 0.4f, 0.4f);
-		b.AddComponent<CircleCollider2D>().radius = 1;
+		b.AddComponent<CircleCollider2D>().radius = 0.5f;
 		Make("sphera", b.transform, 0, 0).AddComponent<scsphera>().sp = new Sprite[0];
 		Sprite(Make("effect", b.transform, 0, 0), "effect").color = tints[colour];
 		return b;
@@ -242,7 +243,7 @@ public static class Scene
 		{
 			GameObject c = Make("level_container" + (i + 1), t, 0, 0);
 			float top = 4 - 0.05f * i;
-			Make("startzuma", c.transform, -6, top);
+			Make("startzuma", c.transform, -6.4f, top);
 			GameObject sun = SpriteObject("sunlight", c.transform, 0, -4.6f);
 			sun.layer = LayerBonusUp;
 			sun.AddComponent<CircleCollider2D>().radius = 0.6f;
@@ -250,10 +251,10 @@ public static class Scene
 			nlo.layer = LayerBonusUp;
 			nlo.AddComponent<CircleCollider2D>().radius = 0.6f;
 			SpriteObject("target", nlo.transform, 0, 2);
-			SpriteObject("linetarget", nlo.transform, 0, 0.5f);
+			SpriteObject("linetarget", nlo.transform, 0, 0.8f);
 			SpriteObject("colornextball", nlo.transform, 0, -0.4f);
 			GameObject line = Make("line_path", c.transform, 0, 0);
-			float[] xs = { 5.5f, 5.5f, -5.5f, -5.5f, 5.5f }, ys = { top, 2.2f, 2.2f, 0.4f, 0.4f };
+			float[] xs = { 5.5f, 5.5f, -5.5f }, ys = { top, 2.2f, 2.2f };
 			for (int w = 0; w < xs.Length; w++) Make("waypoint" + w, line.transform, xs[w], ys[w]);
 			c.SetActive(i == 0);
 			zg.gLevelsContainer[i] = c;
