@@ -76,7 +76,8 @@ public class Global {
 	public static string[] str_name_score = new string[] {
 		"{0} \n очков: {1}",
 		"{0} \n score: {1}",
-		"{0} \n score: {1}"
+		"{0} \n score: {1}",
+		"{0} \n puntos: {1}"
 	};
 
 	public static string[] str_alert = new string[] {
