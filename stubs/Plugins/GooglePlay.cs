@@ -9,7 +9,7 @@ public enum GPCollectionType { GLOBAL, FRIENDS }
 
 public class GooglePlayResult { public string message; }
 public class GooglePlayConnectionResult { public int code; }
-public class GooglePlayerTemplate { public string name = "Player One"; public Texture2D icon; }
+public class GooglePlayerTemplate { public string name = "Player One"; public Texture2D icon = new Texture2D { name = "player icon" }; }
 
 public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 {
