@@ -25,7 +25,8 @@ public sealed class Play
 		Environment.SetEnvironmentVariable("LANG", lang);
 		foreach (KeyValuePair<FieldInfo, object> f in pristine) f.Key.SetValue(null, Copy(f.Value));
 		SocialManager.Instance = new SocialManager();
-		SA_Singleton<GooglePlayConnection>.Reset(); SA_Singleton<GooglePlayManager>.Reset(); SA_Singleton<AndroidAdMobController>.Reset();
+		foreach (Type t in new[] { typeof(SA_Singleton<GooglePlayConnection>), typeof(SA_Singleton<GooglePlayManager>), typeof(SA_Singleton<AndroidAdMobController>) })
+			t.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		GooglePlayConnection.state = GPConnectionState.STATE_DISCONNECTED;
 		WWW.permitted.Clear();
 		game = new Game(args ?? new[] { "--seed", "1" }, output);

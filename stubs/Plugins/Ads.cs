@@ -3,7 +3,7 @@
 using UnityEngine;
 
 public enum GADBannerSize { BANNER, SMART_BANNER }
-public enum GADInAppResolution { RESOLUTION_SUCCESS, RESOLUTION_FAILURE }
+public enum GADInAppResolution { RESOLUTION_SUCCESS }
 
 public class GoogleMobileAdBanner
 {

@@ -3,8 +3,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum GPConnectionState { STATE_UNCONFIGURED, STATE_DISCONNECTED, STATE_CONNECTING, STATE_CONNECTED }
-public enum GPBoardTimeSpan { TODAY, WEEK, ALL_TIME }
+public enum GPConnectionState { STATE_DISCONNECTED, STATE_CONNECTED }
+public enum GPBoardTimeSpan { ALL_TIME }
 public enum GPCollectionType { GLOBAL, FRIENDS }
 
 public class GooglePlayResult { public string message; }
@@ -25,7 +25,7 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 {
 	public GooglePlayerTemplate player = new GooglePlayerTemplate();
-	public readonly Dictionary<string, int> scores = new Dictionary<string, int>();
+	readonly Dictionary<string, int> scores = new Dictionary<string, int>();
 	public void SubmitScoreById(string leaderboardId, int score)
 	{
 		if (!scores.ContainsKey(leaderboardId) || scores[leaderboardId] < score) scores[leaderboardId] = score;

@@ -9,8 +9,7 @@ namespace UnionAssets.FLE
 
 	public class CEvent
 	{
-		public CEvent(string name, object data) { this.name = name; this.data = data; }
-		public string name { get; private set; }
+		public CEvent(object data) { this.data = data; }
 		public object data { get; private set; }
 	}
 
@@ -27,7 +26,7 @@ namespace UnionAssets.FLE
 			{
 				if (l.Key != eventName) continue;
 				if (l.Value is EventHandlerFunction f) f();
-				else ((DataEventHandlerFunction)l.Value)(new CEvent(eventName, data));
+				else ((DataEventHandlerFunction)l.Value)(new CEvent(data));
 			}
 		}
 	}
@@ -39,6 +38,4 @@ public abstract class SA_Singleton<T> : UnionAssets.FLE.EventDispatcher where T 
 	static T _instance;
 	public static T instance { get { return _instance ?? (_instance = new T()); } }
 	public static bool IsDestroyed { get { return _instance == null; } }
-	/// <summary>Forgets the instance, as a new start of the program would.</summary>
-	public static void Reset() { _instance = null; }
 }

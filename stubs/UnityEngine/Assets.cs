@@ -39,11 +39,11 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 	}
 
-	/// <summary>Keeps the state last played and how often one was played.</summary>
-	public class Animator : Behaviour
+	/// <summary>Keeps the state last played.</summary>
+	public class Animator : Component
 	{
-		public int state, plays;
-		public void Play(int stateNameHash) { state = stateNameHash; plays++; }
+		public int state;
+		public void Play(int stateNameHash) { state = stateNameHash; }
 		public static int StringToHash(string name)
 		{
 			int h = 17;
@@ -52,7 +52,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class AudioSource : Behaviour
+	public class AudioSource : Component
 	{
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 	}

@@ -94,12 +94,11 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			Coroutine co = new Coroutine { owner = owner, routine = routine };
 			coroutines.Add(co);
 			Step(co);
-			return co;
 		}
 		/// <summary>Runs to the next yield: null waits a frame, WaitForSeconds game time; a WWW is done when made.</summary>
 		static void Step(Coroutine co)

@@ -102,26 +102,22 @@ namespace UnityEngine
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 	}
 
-	public class Behaviour : Component
-	{
-	}
-
-	public class MonoBehaviour : Behaviour
+	public class MonoBehaviour : Component
 	{
 		internal bool started, enabledOnce;
 		internal Action start, update, ongui, onenable, ondestroy;
 
 		public static void print(object message) { Debug.Log(message); }
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
+		public void StartCoroutine(IEnumerator routine) { Engine.StartCoroutine(this, routine); }
 		/// <summary>Finds the method by name, private ones too.</summary>
-		public Coroutine StartCoroutine(string methodName)
+		public void StartCoroutine(string methodName)
 		{
 			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			return StartCoroutine((IEnumerator)m.Invoke(this, null));
+			StartCoroutine((IEnumerator)m.Invoke(this, null));
 		}
 	}
 
-	public sealed class Coroutine
+	sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;

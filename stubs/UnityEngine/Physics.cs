@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public class Collider2D : Behaviour
+	public class Collider2D : Component
 	{
 		public bool isTrigger { get; set; }
 		internal Vector2 center { get { return transform.position; } }
@@ -112,9 +112,9 @@ namespace UnityEngine
 	}
 
 	/// <summary>An orthographic camera; Camera.main is the active one tagged MainCamera.</summary>
-	public class Camera : Behaviour
+	public class Camera : Component
 	{
-		public float orthographicSize = 5;
+		internal float orthographicSize = 5;
 		public static Camera main
 		{
 			get
