@@ -188,7 +188,9 @@ public class LevelTests
 		zg.DestroySelectSphera(Point(5).sphera.transform, 0);
 		GameObject crystal = zg.zonaBones.transform.Cast<Transform>().Single().gameObject;
 		Assert.Equal("6", crystal.name);
+		float far = Vector3.Distance(crystal.transform.position, zg.sunlight.transform.position);
 		p.Do("wait 0.1");
+		Assert.Equal(far - 0.1f, Vector3.Distance(crystal.transform.position, zg.sunlight.transform.position), 2);
 		ClickOn(crystal.transform.position);
 		Assert.Equal(coins + 6, zg.bonusNum);
 		Assert.Equal((coins + 6).ToString(), Play.Text("text"));
