@@ -57,7 +57,7 @@ public class LevelTests
 		Vector3 aim = Point(8).sphera.transform.position;
 		ClickOn(aim);
 		Vector3 up = zg.nlo.transform.up, want = (aim - zg.nlo.transform.position) * (1 / Vector3.Distance(aim, zg.nlo.transform.position));
-		Assert.True(Vector3.Distance(up, want) < 0.01f, up + " " + want + " " + zg.nlo.transform.rotation.z + " " + zg.nlo.transform.rotation.w);
+		Assert.True(Vector3.Distance(up, want) < 0.01f);
 		for (int i = 0; i < 20 && Removed() == 0; i++) p.Do("wait 0.25");
 		int removed = Removed();
 		Assert.True(removed >= 3);
