@@ -402,6 +402,7 @@ public class storescript : MonoBehaviour
 								int id = Global.level_select % 12;
 								int num_zuma = 3 + Global.level_select/12;
 								Global.star_send = true;
+								zg.bonusNum = Global.num_monet;
 							   
 							   	switch(id)
 							   	{
@@ -443,7 +444,6 @@ public class storescript : MonoBehaviour
 									break;
 								}
 								
-								zg.bonusNum = Global.num_monet;
 								zg.score = Global.num_score;
 								zg.setTxtLevel(string.Format(Global.dialog_level[Global.Select_Language], Global.level_select + 1));
 								

@@ -109,6 +109,7 @@ public class MenuTests
 		zumagame zg = Play.Get<zumagame>();
 		Assert.Equal(new[] { 0, 4, 180, 70, 40 }, new[] { Global.state_game, zg.Difficulty, zg.MaxBalls, zg.bonusNum, zg.score });
 		Assert.Equal("LEVEL: 14", Play.Text("level"));
+		Assert.Equal("70", zg.showBones.transform.FindChild("text").GetComponent<TextMesh>().text);
 	}
 
 	[Fact]
