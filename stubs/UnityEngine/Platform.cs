@@ -118,21 +118,23 @@ namespace UnityEngine
 	/// <summary>The Java side of the Android build: prints each call; the player's answer comes back through the host.</summary>
 	public class AndroidJavaObject
 	{
-		static string objectName, lastTag;
+		static string objectName, openTag;
 		public void Call(string methodName, params object[] args)
 		{
 			Debug.Log("java: " + methodName + "(" + string.Join(", ", Array.ConvertAll(args, a => "\"" + a + "\"")) + ")");
 			if (methodName == "setObjectName") objectName = (string)args[0];
-			else if (methodName.StartsWith("dialogBox")) lastTag = (string)args[args.Length - 1];
+			else if (methodName.StartsWith("dialogBox")) openTag = (string)args[args.Length - 1];
 		}
-		/// <summary>The player's answer to the last dialog (positive, negative or neutral), sent by name as the Java side does.</summary>
+		/// <summary>The player's answer to the open dialog (positive, negative or neutral), sent by name as the Java side does; it closes the dialog.</summary>
 		public static void Answer(string answer)
 		{
+			if (openTag == null) { Debug.Log("java: no dialog is open"); return; }
+			string tag = openTag; openTag = null;
 			string method = "pressed" + char.ToUpper(answer[0]) + answer.Substring(1);
 			foreach (GameObject go in Engine.objects.ToArray())
 				if (go.name == objectName)
 					foreach (Component c in go.components.ToArray())
-						c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, null, new[] { typeof(string) }, null)?.Invoke(c, new object[] { lastTag });
+						c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, null, new[] { typeof(string) }, null)?.Invoke(c, new object[] { tag });
 		}
 	}
 
