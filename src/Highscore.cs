@@ -226,6 +226,12 @@ public class Highscore : MonoBehaviour
 			SA_Singleton<GooglePlayConnection>.instance.removeEventListener("player_disconnected", 		OnPlayerDisconnected);
 			SA_Singleton<GooglePlayManager>.instance.removeEventListener("score_submited", 			OnScoreSubmited);
 		}
+		
+		if(!SA_Singleton<AndroidAdMobController>.IsDestroyed) {
+			SA_Singleton<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_loaded", 	OnInterstisialsLoaded);
+			SA_Singleton<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_opened", 		OnInterstisialsOpen);
+			SA_Singleton<AndroidAdMobController>.instance.removeEventListener("on_ad_purchase_request", 	OnInAppRequest);
+		}
 	}
 
 	bool GameApiAndroid() {
@@ -236,7 +242,7 @@ public class Highscore : MonoBehaviour
 		
 		if(Global.state_game == 8 || Global.state_game == 9)  B2Show(); else	B2Hide();
 			
-		Time_AD += Time.deltaTime;
+		if(Event.current.type == EventType.Repaint) Time_AD += Time.deltaTime;
 		if(Time_AD > 35f)	{Time_AD=0; B2Refresh(); }
 		
 		if( Global.state_game != 10 ){ if( Global.state_game != 8  ){ if( pre_game!=0 ){ if(!IsInterstisialsAdReady) LoadInterstitialAd(); pre_game = 0; } } }
@@ -487,7 +493,7 @@ public class Highscore : MonoBehaviour
 		if(show_time < 0)menu_show = 0;
 		 if(menu_show == 0) return;
 		
-		show_time -= (0.1f * Time.deltaTime);
+		if(Event.current.type == EventType.Repaint) show_time -= (0.1f * Time.deltaTime);
 		
 		GUI.skin = Skin;
 				
@@ -554,7 +560,7 @@ public class Highscore : MonoBehaviour
 					
 					if(test_mouse_zona(45+(j*115),30+(i*90),48,48))
 					{
-						if (e.button==0 && e.isMouse){
+						if (e.button==0 && e.type == EventType.MouseDown){
 							
 							SocialManager.PostToWallUid(Global.frends_id[num_frends + frends_start], podarok_post_wall[podarok_select], Global.str_send4);
 						}
@@ -570,7 +576,7 @@ public class Highscore : MonoBehaviour
 				
 				if(test_mouse_zona(15+(j*115),80+(i*90),110,40))
 				{
-					if (e.button==0 && e.isMouse){
+					if (e.button==0 && e.type == EventType.MouseDown){
 						
 						string katalogs = "window.open('https://vk.com/id{0}','{1}')";
 						string jseval = string.Format(katalogs, EscapeJs(Global.frends_id[num_frends + frends_start]), EscapeJs(Global.frends_name[num_frends + frends_start]));
@@ -626,7 +632,7 @@ public class Highscore : MonoBehaviour
 				if(loadeds[i]){
 					if(test_mouse_zona(35, 30+(z*55), 48, 48))
 					{
-						if (e.button==0 && e.isMouse){
+						if (e.button==0 && e.type == EventType.MouseDown){
 							
 							string katalogs = "window.open('https://vk.com/id{0}','{1}')";
 							string jseval = string.Format(katalogs, EscapeJs(vkid_user[i]), EscapeJs(names[i]));
@@ -727,10 +733,10 @@ public class Highscore : MonoBehaviour
 		
 		Global.social_game = 1;
 		
-		SocialData UserData = SM.SocialData[SM.UserId];
+		SocialData UserData;
 		
 		
-		if (SM.SocialData.ContainsKey(SM.UserId)) {
+		if (SM.SocialData.TryGetValue(SM.UserId, out UserData)) {
 			
 			if(one == false) {StartCoroutine(LoadTextureOne(UserData.Photo));one = true;}
 			else{
@@ -748,11 +754,10 @@ public class Highscore : MonoBehaviour
 				}
 			}
 			
+			Global.vk_id = UserData.ViewerId;
+			Global.vk_name = UserData.FormatName;
+			Global.vk_photo = UserData.Photo;
 		}
-		
-		Global.vk_id = UserData.ViewerId;
-		Global.vk_name = UserData.FormatName;
-		Global.vk_photo = UserData.Photo;
 		
 		if (GUI.Button(new Rect(5, Screen.height - 75, 100, 20), Global.str_priglasit)) {
 			SocialManager.InviteFriends();
@@ -926,9 +931,12 @@ public class Highscore : MonoBehaviour
 			AndroidNativeSettings.Instance.EnableGamesAPI = true;
 			SA_Singleton<GooglePlayConnection>.instance.connect();
 			
-			SA_Singleton<GooglePlayConnection>.instance.addEventListener("player_connected", 			OnPlayerConnected);
-			SA_Singleton<GooglePlayConnection>.instance.addEventListener("player_disconnected", 			OnPlayerDisconnected);
-			SA_Singleton<GooglePlayManager>.instance.addEventListener("score_submited", 				OnScoreSubmited);
+			if(!init_google_play) {
+				SA_Singleton<GooglePlayConnection>.instance.addEventListener("player_connected", 			OnPlayerConnected);
+				SA_Singleton<GooglePlayConnection>.instance.addEventListener("player_disconnected", 			OnPlayerDisconnected);
+				SA_Singleton<GooglePlayManager>.instance.addEventListener("score_submited", 				OnScoreSubmited);
+				init_google_play = true;
+			}
 			
 			if(GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED) {
 				OnPlayerConnected();

@@ -38,6 +38,7 @@ public sealed class LeaderboardTests : IDisposable
 	}
 	static string[] Shown(string kind) { return GUI.drawn.Where(d => d.kind == kind).Select(d => d.text).ToArray(); }
 	static bool Has(string kind, string text) { return Shown(kind).Contains(text); }
+	int Count(string text) { return p.output.ToString().Split(text).Length - 1; }
 
 	[Fact]
 	public void TheLeaderboardListsThePlayersBestFirstFiveAPage()
@@ -48,6 +49,8 @@ public sealed class LeaderboardTests : IDisposable
 		Assert.Equal(new[] { "1", "player7", "70", "2", "player6", "60" }, Shown("label").Take(6));
 		Assert.Equal(new[] { "hero0", Url + "/7.png", "hero0", Url + "/6.png", "hero0", Url + "/5.png", "hero4" }, Shown("texture").Take(7));
 		Assert.False(Has("button", Global.str_back));
+		p.Do("gui " + Url + "/7.png");
+		Assert.Equal(1, Count("ExternalEval: window.open('https://vk.com/id7','player7')"));
 		p.Do("gui " + Global.str_next, "wait 0.1");
 		Assert.Equal(new[] { "6", "player2", "20", "7", "player1", "10" }, Shown("label"));
 		Assert.Equal(new[] { "hero2", Url + "/2.png", "hero0", Url + "/1.png" }, Shown("texture"));
@@ -81,6 +84,9 @@ public sealed class LeaderboardTests : IDisposable
 		Global.Select_Language = 3;
 		p.Do("wait 0.1");
 		Assert.True(Has("label", "Anna \n puntos: 35"));
+		SocialManager.Instance.UserId = "43";
+		p.Do("wait 0.1");
+		Assert.True(Has("button", Global.str_lider[3]));
 	}
 
 	[Fact]
@@ -102,9 +108,9 @@ public sealed class LeaderboardTests : IDisposable
 		Assert.True(Has("window", Global.str_shop_frends_priz));
 		Assert.Equal(16, Global.frends_num);
 		p.Do("gui " + Url + "/7.png");
-		Assert.Contains("vk: wall of 7: photo-40114160_324960247 " + Global.str_send4, p.output.ToString());
+		Assert.Equal(1, Count("vk: wall of 7: photo-40114160_324960247 " + Global.str_send4));
 		p.Do("gui O'Brien");
-		Assert.Contains("ExternalEval: window.open('https://vk.com/id7','O\\'Brien')", p.output.ToString());
+		Assert.Equal(1, Count("ExternalEval: window.open('https://vk.com/id7','O\\'Brien')"));
 		p.Do("gui " + Global.str_shop_sebepodarok);
 		Assert.Contains("vk: wall of 42: photo-40114160_324960247", p.output.ToString());
 		p.Do("gui " + Global.str_next, "wait 0.1");

@@ -1,6 +1,6 @@
 // Stand-in of the engine's player loop, driven by the host: each Frame() sends OnEnable to new
-// behaviours, Start once, Update, resumes coroutines, runs OnGUI, then carries out due destroys.
-// Also Time, Input and Screen, whose values the host sets.
+// behaviours, Start once, Update, resumes coroutines, runs OnGUI for each GUI event, then carries
+// out due destroys. Also Time, Input and Screen, whose values the host sets.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -86,9 +86,12 @@ namespace UnityEngine
 				if (co.waiting is WaitForSeconds && Time.time < co.until) continue;
 				Send(() => Step(co));
 			}
-			GUI.BeginFrame();
-			foreach (MonoBehaviour b in list)
-				if (b.started && Running(b)) Send(b.ongui);
+			foreach (EventType type in GUI.Events())
+			{
+				GUI.BeginEvent(type);
+				foreach (MonoBehaviour b in list)
+					if (b.started && Running(b)) Send(b.ongui);
+			}
 			foreach (KeyValuePair<Object, float> d in destroys.ToArray())
 				if (d.Value <= Time.time) { destroys.Remove(d); DestroyNow(d.Key); }
 			Input.EndFrame();
@@ -204,7 +207,6 @@ namespace UnityEngine
 		static KeyCode keyDown, keyUp;
 		public static void SetMouse(Vector3 position, bool down, bool up) { mousePosition = position; mouseDown = down; mouseUp = up; }
 		public static void SetKey(KeyCode key, bool down) { if (down) keyDown = key; else keyUp = key; }
-		internal static bool anyMouse { get { return mouseDown || mouseUp; } }
 		internal static void EndFrame() { mouseDown = mouseUp = false; keyDown = keyUp = KeyCode.None; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }

@@ -1,5 +1,6 @@
-// Stand-in of the engine's immediate-mode GUI: run once a frame with that frame's mouse event;
-// what is drawn is recorded (absolute rects, y down) so that the host can print and click it.
+// Stand-in of the engine's immediate-mode GUI: run once for each of the frame's mouse events (a
+// press, a release), then once to repaint; what the repaint draws is recorded (absolute rects,
+// y down) so that the host can print and click it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,14 +18,15 @@ namespace UnityEngine
 		public bool wordWrap;
 	}
 	public class GUISkin : Object { }
+	public enum EventType { MouseDown, MouseUp, Repaint }
 
-	/// <summary>The frame's mouse event, in GUI coordinates (y down), local to the window being drawn.</summary>
+	/// <summary>The event being handled, in GUI coordinates (y down), local to the window being drawn.</summary>
 	public class Event
 	{
 		public static Event current;
+		public EventType type;
 		public Vector2 mousePosition;
 		public int button;
-		public bool isMouse;
 	}
 
 	public static class GUI
@@ -40,22 +42,29 @@ namespace UnityEngine
 		static Vector2 offset;
 		public static GUISkin skin { set { } }
 
-		internal static void BeginFrame()
+		/// <summary>The frame's events, in the order the engine sends them.</summary>
+		internal static IEnumerable<EventType> Events()
+		{
+			if (Input.GetMouseButtonDown(0)) yield return EventType.MouseDown;
+			if (Input.GetMouseButtonUp(0)) yield return EventType.MouseUp;
+			yield return EventType.Repaint;
+		}
+		internal static void BeginEvent(EventType type)
 		{
 			drawn.Clear();
 			offset = Vector2.zero;
 			Vector3 m = Input.mousePosition;
-			Event.current = new Event { mousePosition = new Vector2(m.x, Screen.height - m.y), isMouse = Input.anyMouse };
+			Event.current = new Event { type = type, mousePosition = new Vector2(m.x, Screen.height - m.y) };
 		}
 		static void Record(string kind, string text, Rect r)
 		{
 			drawn.Add(new Drawn { kind = kind, text = text ?? "", rect = new Rect(r.x + offset.x, r.y + offset.y, r.width, r.height) });
 		}
-		/// <summary>True when the frame's mouse click falls in the rect.</summary>
+		/// <summary>True when the mouse is released in the rect.</summary>
 		public static bool Button(Rect position, string text)
 		{
 			Record("button", text, position);
-			return Event.current.isMouse && position.Contains(Event.current.mousePosition);
+			return Event.current.type == EventType.MouseUp && position.Contains(Event.current.mousePosition);
 		}
 		public static void Label(Rect position, string text) { Record("label", text, position); }
 		public static void Label(Rect position, string text, GUIStyle style) { Record("label", text, position); }
