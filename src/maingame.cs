@@ -136,10 +136,10 @@ public class maingame : MonoBehaviour {
 				Global.num_monet = zg.bonusNum;
 				Global.num_score = zg.score;
 				music = (GameObject)Instantiate (musicobject [0]);
-				// This overwrites the stored stars for the level even if the earlier result was
-				// higher. Victory is saved only when buttonStory is pressed. Defeat is saved at
-				// once.
-				Global.levelstar [Global.level_select] = numStarVictory;
+				// The stored stars for the level keep the best result. Victory is saved only when
+				// buttonStory is pressed. Defeat is saved at once.
+				if (numStarVictory > Global.levelstar [Global.level_select])
+					Global.levelstar [Global.level_select] = numStarVictory;
 				for (int i = 0; i < starVictory.Length; i++) {
 					foreach (Transform child in starVictory [i].transform) {
 						Destroy (child.gameObject);

@@ -21,6 +21,7 @@ public class starsky : MonoBehaviour {
 		// The collider only supplies the spawn area; its size is read once, so later changes to it
 		// are not picked up.
 		size_zona_star	=	GetComponent<BoxCollider2D>().size;
+		target.x			=	this.transform.position.x - size_zona_star.x * 0.5f;
 		target.y			=	this.transform.position.y - size_zona_star.y * 0.5f;
 		// Each pass makes three stars, one per layer, so the total is three times numStar.
 		for (int i = 0; i < numStar; i++)

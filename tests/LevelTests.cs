@@ -80,6 +80,14 @@ public class LevelTests
 		star.position = new Vector3(-6.7f + 0.05f, star.position.y, star.position.z);
 		p.Do("wait 0.02");
 		Assert.True(star.position.x > 6.6f);
+		GameObject far = new GameObject("far");
+		far.transform.position = new Vector3(20, 0, 10);
+		far.AddComponent<BoxCollider2D>().size = new Vector2(13.4f, 10);
+		starsky sky = far.AddComponent<starsky>();
+		sky.star = Play.Any("star");
+		sky.numStar = 10;
+		p.Do("wait 0.02");
+		Assert.All(far.transform.Cast<Transform>(), s => Assert.InRange(s.position.x, 13.2f, 26.8f));
 	}
 
 	[Fact]
@@ -106,14 +114,17 @@ public class LevelTests
 		Level();
 		zg.MaxBalls = 3;
 		Paint(Loaded().tag);
+		// A ball left halfway along the path gives two stars, fewer than the best kept before.
+		int half = ts.Length / 2;
+		Point(half).sphera = Ball(Scene.Colours.First(c => c != Loaded().tag), ts[half].position);
+		Global.levelstar[0] = 3;
 		ClickOn(Point(8).sphera.transform.position);
 		p.Do("wait 2");
 		Assert.Equal(1, Global.state_game);
 		Assert.Equal("VICTORY", Play.Text("title"));
-		int stars = Global.levelstar[0];
-		Assert.InRange(stars, 1, 3);
+		Assert.Equal(3, Global.levelstar[0]);
 		p.Do("wait 5");
-		Assert.Equal(stars, Enumerable.Range(1, 3).Count(i => Play.Find("starVictory" + i).transform.Cast<Transform>().Any()));
+		Assert.Equal(2, Enumerable.Range(1, 3).Count(i => Play.Find("starVictory" + i).transform.Cast<Transform>().Any()));
 		Assert.Equal(new[] { zg.score, zg.bonusNum }, new[] { Global.num_score, Global.num_monet });
 		p.Do("click buttonStory", "wait 1");
 		Assert.Equal(new[] { 8, 1, 2 }, new[] { Global.state_game, Global.level_select, Global.level_open });
