@@ -332,6 +332,7 @@ public class storescript : MonoBehaviour
 							Global.id_weapon[i] = 0;
 							this.cosmicItem[i].GetComponent<SpriteRenderer>().sprite = null;
 							this.cosmicItem[i].transform.tag = "Untagged";
+							initWeaponNlo();
 							
 							Global.num_monet += getCost(id);
 							setMoneytxt();

@@ -80,6 +80,8 @@ public class MenuTests
 		p.Do("click slot2");
 		Assert.Equal(new[] { 100, 0 }, new[] { Global.num_monet, Global.id_weapon[1] });
 		Assert.Null(Play.Find("slot2").GetComponent<SpriteRenderer>().sprite);
+		GameObject zoom = Play.Get<storescript>().itemZoom[1];
+		Assert.Equal(new object[] { null, "Untagged" }, new object[] { zoom.GetComponent<SpriteRenderer>().sprite, zoom.tag });
 		p.Do("click upgrade");
 		Assert.Equal(new[] { 50, 1 }, new[] { Global.num_monet, Global.num_upgrade[1] });
 		Assert.True(Play.Any("upgrade_roket").transform.FindChild("star1").gameObject.activeSelf);
