@@ -342,8 +342,8 @@ public class Global {
 	public static string[] str_no = new string[] {
 		"НЕТ",
 		"NO",
-		"NO",
-		"NEIN"
+		"NEIN",
+		"NO"
 	};
 
 	public static string[] str_map = new string[] {
